@@ -123,5 +123,6 @@ public class GameOverChecker : MonoBehaviour
     public void SetAudioMute(bool isOn)
     {
         RestartCheker.AudioIsDisable = isOn;
+        AudioListener.volume = isOn ? 0f : 1f;
     }
 }

@@ -1,0 +1,5 @@
+public static class RestartCheker
+{
+    public static bool IsRestart;
+    public static bool AudioIsDisable;
+}
