@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's host side: objects, frames, coroutines, contacts and scenes.
-// Its state is static: one scene at a time.
+// Stand-in for the Unity engine's host side, static: objects, frames, coroutines, contacts, scenes.
 using System;
 using System.Collections;
 using System.Collections.Generic;

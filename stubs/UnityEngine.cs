@@ -91,7 +91,7 @@ public class Transform : Component
     public void Rotate(float xAngle, float yAngle, float zAngle) => rotation.yaw += yAngle;
 }
 
-// Holds only the angle about the vertical axis, in degrees; a positive angle turns right.
+// Only the angle about the vertical axis, in degrees; positive turns right.
 public struct Quaternion
 {
     internal float yaw;

@@ -127,7 +127,7 @@ public class GameTests
             Run(1.01f);
         }
 
-        Assert.True(player.gameObject.activeSelf && Find<Camera>("Main Camera").enabled && Music());
+        Assert.True(player.gameObject.activeSelf && Find<Camera>("Main Camera").enabled && Music() && PlayerTrail() == 0);
     }
 
     [Fact]
