@@ -13,14 +13,14 @@ public class Respawner : MonoBehaviour
     /// Hides the rider and moves it to spawn at once. It reappears 5 seconds later in scaled time.
     /// Only the player gets the countdown and camera swap.
     /// </summary>
-    public void StartRespawn(GameObject motoTransform, Vector3 spawnPosition, Quaternion spawnRotation, bool isPlayerRespawn)
+    public void StartRespawn(GameObject moto, Vector3 spawnPosition, Quaternion spawnRotation, bool isPlayerRespawn)
     {
-        motoTransform.gameObject.SetActive(false);
+        moto.SetActive(false);
 
-        motoTransform.transform.position = spawnPosition;
-        motoTransform.transform.rotation = spawnRotation;
+        moto.transform.position = spawnPosition;
+        moto.transform.rotation = spawnRotation;
 
-        StartCoroutine(Respawn(motoTransform));
+        StartCoroutine(Respawn(moto));
 
         if (isPlayerRespawn)
         {
@@ -29,11 +29,11 @@ public class Respawner : MonoBehaviour
 
     }
 
-    private IEnumerator Respawn(GameObject motoTransform)
+    private IEnumerator Respawn(GameObject moto)
     {
         yield return new WaitForSeconds(5);
 
-        motoTransform.SetActive(true);
+        moto.SetActive(true);
     }
 
 

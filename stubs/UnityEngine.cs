@@ -48,7 +48,6 @@ public class GameObject : Object
 
     public bool activeSelf { get; private set; } = true;
     internal bool Live => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.Live);
-    public GameObject gameObject => this;
     public void SetActive(bool value) => activeSelf = value;
     public bool CompareTag(string tag) => this.tag == tag;
     public T AddComponent<T>() where T : Component, new() => Add(new T());
